@@ -1,0 +1,23 @@
+using UnityEngine;
+
+public class GoToMouseOnDrag : MonoBehaviour
+{
+    [SerializeField]
+    private GameObject dragPoint;
+    // Start is called before the first frame update
+    void Start()
+    {
+        
+    }
+
+    // Update is called once per frame
+    void Update()
+    {
+        
+    }
+
+    private void OnMouseDrag()
+    {
+        transform.position = Camera.main.ScreenToWorldPoint(Input.mousePosition);
+    }
+}

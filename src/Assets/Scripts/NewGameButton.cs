@@ -1,0 +1,10 @@
+using UnityEngine;
+
+public class NewGameButton : MonoBehaviour
+{
+    public void NewGame()
+    {
+        SaveSystem.DeleteData();
+    }
+
+}

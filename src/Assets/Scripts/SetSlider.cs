@@ -1,0 +1,12 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+public class SetSlider : MonoBehaviour
+{
+    // Awake occurs before Start, this way we know the scene will have a slider.
+    private void Awake()
+    {
+        Debug.Log("setting slider to " + PlayerPrefs.GetFloat("Volume"));
+        GetComponent<Slider>().value = PlayerPrefs.GetFloat("Volume");
+    }
+}
