@@ -469,7 +469,7 @@ public class Launcher : MonoBehaviour
             FindObjectOfType<FollowPlayer>().SetFollow(true);
             if (Camera.main.transform.position.z > -1)
             {
-                FindObjectOfType<FollowPlayer>().SetTarget(new Vector3(0, 0, -10));
+                FindObjectOfType<FollowPlayer>().SetTarget(new Vector3(0, 0, -10), 1f, false, false);
             }
             Debug.LogWarning("Player is out of view and will now be followed");
         }

@@ -76,7 +76,7 @@ public class DialogueManager : MonoBehaviour
         if(post == "carrier0")
         {
             postObject[0].GetComponent<Carrier>().finishTalking();
-            postObject[1].GetComponent<SwingingDoor>().OpenDoor();
+            postObject[1].GetComponent<Door>().OpenDoor();
         }
         else if(post == "carrier1")
         {
