@@ -49,7 +49,7 @@ public static class SaveSystem
         else
         {
             Debug.LogError("Save file not found in " + path + ". Resetting Save Data");
-            return null;
+            return new GameData(gameStatus);
         }
 
    
