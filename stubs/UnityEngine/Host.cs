@@ -241,6 +241,7 @@ namespace UnityEngine
         }
     }
 
+    //Quit sends OnApplicationQuit and writes the PlayerPrefs, as Unity does.
     public static class Application
     {
         //A folder the host sets.
@@ -252,6 +253,7 @@ namespace UnityEngine
         {
             isQuit = true;
             foreach (var g in Host.Live()) Host.SendAll(g, "OnApplicationQuit");
+            PlayerPrefs.SaveIfUsed();
         }
     }
 
@@ -268,6 +270,11 @@ namespace UnityEngine
         public static void SetFloat(string key, float value) => Prefs.Floats[key] = value;
         public static void Save() => File.WriteAllText(FilePath, JsonSerializer.Serialize(Prefs));
         internal static void Reset() => store = null;
+        //As Unity does on quit.
+        internal static void SaveIfUsed()
+        {
+            if (store != null) Save();
+        }
     }
 
     //Public and [SerializeField] fields, through System.Text.Json.
