@@ -223,11 +223,10 @@ public class LevelTests : EngineTest
         Assert.Equal(1.5f, pulser.transform.localScale.x, 1);
         Host.Run(1f);
         Assert.Equal(1.5f, pulser.transform.localScale.x, 1);
-        Host.Run(9.2f);
-        Assert.Contains(lampSprite.sprite, lampSprites);
-        Host.Run(20f);
-        var samples = Enumerable.Range(0, 10).Select(i => { Host.Run(.3f); return glow.intensity; }).ToArray();
-        Assert.Equal(2f, samples.Max(), 3);
+        Host.Run(29.2f);
+        var samples = Enumerable.Range(0, 10).Select(i => { Host.Run(.3f); return (glow.intensity, lampSprite.sprite); }).ToArray();
+        Assert.Equal(2f, samples.Max(sample => sample.intensity), 3);
+        Assert.Contains(samples, sample => sample.sprite == lampSprites[0]);
     }
 
     [Fact]
