@@ -95,7 +95,6 @@ namespace UnityEngine
     //An orthographic camera on a 1920 x 1080 screen.
     public class Camera : Behaviour
     {
-        public bool orthographic = true;
         public float orthographicSize = 5f;
         const float width = 1920, height = 1080;
         public static Camera main => FindObjectsOfType<Camera>().FirstOrDefault(c => c.tag == "MainCamera");

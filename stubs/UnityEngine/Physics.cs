@@ -68,7 +68,6 @@ namespace UnityEngine
     public struct RaycastHit2D
     {
         public Collider2D collider;
-        public Vector2 point;
         public float distance;
         public Transform transform => collider ? collider.transform : null;
         public static implicit operator bool(RaycastHit2D hit) => hit.collider;
@@ -105,7 +104,7 @@ namespace UnityEngine
                     || enter > distance || enter >= hit.distance) continue;
                 Vector2 at = origin + d * enter;
                 if (Vector2.Distance(c.ClosestPoint(at), at) > radius + 1e-5f) continue;
-                hit = new RaycastHit2D { collider = c, distance = enter, point = c.ClosestPoint(at) };
+                hit = new RaycastHit2D { collider = c, distance = enter };
             }
             return hit.collider ? hit : default;
         }
