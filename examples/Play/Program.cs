@@ -56,14 +56,17 @@ static void Command(string command, float n)
             story?.OnControlsChanged();
             break;
         case "volume":
-            var slider = Object.FindObjectOfType<SetVolume>()?.GetComponent<Slider>();
-            if (slider) slider.value = n;
-            Object.FindObjectOfType<SetVolume>()?.SetLevel(n);
+            var volume = Object.FindObjectOfType<SetVolume>();
+            if (!volume) break;
+            volume.GetComponent<Slider>().value = n;
+            volume.SetLevel(n);
             break;
         case "inverse":
-            var toggle = Object.FindObjectOfType<InverseToggle>();
-            if (toggle) toggle.GetComponent<Toggle>().isOn = !toggle.GetComponent<Toggle>().isOn;
-            toggle?.setInverse();
+            var inverse = Object.FindObjectOfType<InverseToggle>();
+            if (!inverse) break;
+            var toggle = inverse.GetComponent<Toggle>();
+            toggle.isOn = !toggle.isOn;
+            inverse.setInverse();
             break;
         case "wait": Host.Run(n); break;
         case "quit": Application.Quit(); break;

@@ -105,11 +105,13 @@ namespace UnityEngine
             Input.keys.Clear();
             foreach (var o in doomed.ToArray()) DestroyNow(o);
             doomed.Clear();
+            StopInactive();
             if (sceneToLoad != null)
             {
                 string scene = sceneToLoad;
                 sceneToLoad = null;
                 foreach (var g in objects.ToArray().Where(g => g.transform.parent == null && !g.kept)) DestroyNow(g);
+                StopInactive();
                 SceneManager.Loaded(scene);
             }
         }
@@ -204,7 +206,6 @@ namespace UnityEngine
             }
             else if (o is Component c) c.gameObject.components.Remove(c);
             o.destroyed = true;
-            StopInactive();
         }
     }
 

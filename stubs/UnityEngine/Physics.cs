@@ -126,12 +126,13 @@ namespace UnityEngine
                 if ((rb.constraints & RigidbodyConstraints2D.FreezeRotation) == 0) rb.transform.Rotate(0, 0, rb.angularVelocity * Host.FrameTime, Space.World);
             }
             var colliders = Colliders();
+            var bodies = colliders.Select(c => c.attachedRigidbody).ToList();
             var now = new HashSet<(Collider2D, Collider2D)>();
             for (int i = 0; i < colliders.Count; i++)
                 for (int j = i + 1; j < colliders.Count; j++)
                 {
                     Collider2D a = colliders[i], b = colliders[j];
-                    Rigidbody2D ra = a.attachedRigidbody, rb = b.attachedRigidbody;
+                    Rigidbody2D ra = bodies[i], rb = bodies[j];
                     if ((!ra && !rb) || ra == rb || !Overlap(a.bounds, b.bounds)) continue;
                     now.Add((a, b));
                     if (touching.Contains((a, b))) continue;
