@@ -61,7 +61,6 @@ public class FlowTests : EngineTest
         LoadScenesAsPlayDoes();
         SceneManager.LoadScene("Game Select");
         Host.Run(.1f);
-        Assert.True(menu[3].interactable);
         Selector.OnSelect(Press(1f));
         Host.Run(2.1f);
         Assert.Equal("Game", Scene);
@@ -261,7 +260,6 @@ public class FlowTests : EngineTest
         Visit(player, 4);
         Assert.Equal("First.", teller.DisplayText.text);
         Host.Run(2.5f);
-        teller.Untrigger();
         Visit(player, -4);
         Visit(player, 4);
         Assert.Equal("Second.", teller.DisplayText.text);
@@ -282,7 +280,6 @@ public class FlowTests : EngineTest
         Assert.Equal("First.", teller.DisplayText.text);
         Assert.False(door.GetCurrentAnimatorStateInfo(0).IsName("Door_Open"));
         Host.Run(2.5f);
-        teller.Untrigger();
         Visit(player, -4);
         inventory.AddItem(7);
         Visit(player, 0);

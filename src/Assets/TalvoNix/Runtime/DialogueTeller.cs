@@ -90,6 +90,7 @@ public class DialogueTeller : MonoBehaviour
         index++;
         DisplayText.text = "";
         TextCanvas.SetActive(false);
+        Untrigger();
     }
 
     public void Untrigger()
