@@ -346,6 +346,7 @@ public class FlowTests : EngineTest
         Assert.False(File.Exists(SaveFile));
         Host.Run(8f);
         Assert.True(Application.isQuit);
+        Assert.False(File.Exists(SaveFile));
         Assert.True(Find("Bad ending").GetComponent<SpriteRenderer>().enabled);
         Assert.False(Find("Good ending").GetComponent<SpriteRenderer>().enabled);
     }

@@ -34,6 +34,7 @@ public class DemoTerminator : MonoBehaviour
             badSprite.enabled = true;
         }
         SaveSystem.DeleteData();
+        Destroy(FindObjectOfType<GameStatus>().gameObject);
         Debug.Log("Deleting data");
         StartCoroutine(Terminator());
     }
