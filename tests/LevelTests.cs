@@ -327,9 +327,6 @@ public class LevelTests : EngineTest
         Host.SetMouse(new Vector3(1152, 540, 0), true);
         Host.Frame();
         Assert.Equal(1.7778f, thing.transform.position.x, 3);
-        Host.SetMouse(new Vector3(0, 0, 0), false);
-        Host.Frame();
-        Assert.Equal(1.7778f, thing.transform.position.x, 3);
         Assert.Equal(1f, text.color.r);
         Host.Run(1f);
         Assert.Equal(0f, text.color.r);

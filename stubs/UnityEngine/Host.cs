@@ -67,7 +67,7 @@ namespace UnityEngine
         public static void SetAxis(string axis, float value) => Input.axes[axis] = value;
         public static void PressButton(string button) => Input.buttons.Add(button);
         public static void PressKey(KeyCode key) => Input.keys.Add(key);
-        //Moves the mouse; while held, the collider under it when it was pressed gets OnMouseDrag each frame.
+        //Moves the mouse; while held, the collider under it when it was pressed gets OnMouseDrag each later frame.
         public static void SetMouse(Vector3 screenPosition, bool held)
         {
             Input.mousePosition = screenPosition;
@@ -317,6 +317,7 @@ namespace UnityEngine
         internal static readonly HashSet<string> buttons = new HashSet<string>();
         internal static readonly HashSet<KeyCode> keys = new HashSet<KeyCode>();
         internal static bool held;
+        static bool pressed;
         static Collider2D dragged;
         public static Vector3 mousePosition { get; internal set; }
 
@@ -327,8 +328,9 @@ namespace UnityEngine
         internal static void Drag()
         {
             if (!held) dragged = null;
-            else if (dragged ??= Physics2D.Colliders().FirstOrDefault(c => c.OverlapPoint(Camera.main.ScreenToWorldPoint(mousePosition))))
-                Host.SendAll(dragged.gameObject, "OnMouseDrag");
+            else if (!pressed) dragged = Physics2D.Colliders().FirstOrDefault(c => c.OverlapPoint(Camera.main.ScreenToWorldPoint(mousePosition)));
+            else if (dragged) Host.SendAll(dragged.gameObject, "OnMouseDrag");
+            pressed = held;
         }
 
         internal static void Reset()
@@ -336,7 +338,7 @@ namespace UnityEngine
             axes.Clear();
             buttons.Clear();
             keys.Clear();
-            held = false;
+            held = pressed = false;
             dragged = null;
         }
     }

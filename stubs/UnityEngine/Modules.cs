@@ -125,12 +125,7 @@ namespace UnityEngine.InputSystem
     {
         public static Gamepad current { get; set; }
         public float lowFrequency { get; private set; }
-        public float highFrequency { get; private set; }
-        public void SetMotorSpeeds(float lowFrequency, float highFrequency)
-        {
-            this.lowFrequency = lowFrequency;
-            this.highFrequency = highFrequency;
-        }
+        public void SetMotorSpeeds(float lowFrequency, float highFrequency) => this.lowFrequency = lowFrequency;
         public void ResetHaptics() => SetMotorSpeeds(0f, 0f);
     }
 }

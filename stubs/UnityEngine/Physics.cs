@@ -1,6 +1,6 @@
 // Stand-in for the Unity engine, which can't run here: plain 2D physics. Bodies move by their velocities (no gravity,
 // no collision response), colliders are axis-aligned boxes that send trigger and collision messages when they start
-// or stop overlapping, and casts hit the nearest box. Joints only hold their values. Not Unity's code.
+// or stop overlapping, and casts hit the nearest box. Joints hold their values; the bodies they join don't collide. Not Unity's code.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -46,14 +46,13 @@ namespace UnityEngine
     public class BoxCollider2D : Collider2D
     {
         public Vector2 size = new Vector2(1, 1);
-        public Vector2 offset;
 
         public override Bounds bounds
         {
             get
             {
                 Vector3 s = transform.lossyScale;
-                return new Bounds(transform.TransformPoint(offset), new Vector3(Math.Abs(size.x * s.x), Math.Abs(size.y * s.y), 0));
+                return new Bounds(transform.position, new Vector3(Math.Abs(size.x * s.x), Math.Abs(size.y * s.y), 0));
             }
         }
     }
@@ -61,7 +60,6 @@ namespace UnityEngine
     public class Collision2D
     {
         public GameObject gameObject;
-        public Collider2D collider;
         public Vector2 relativeVelocity;
     }
 
@@ -133,7 +131,7 @@ namespace UnityEngine
                 {
                     Collider2D a = colliders[i], b = colliders[j];
                     Rigidbody2D ra = bodies[i], rb = bodies[j];
-                    if ((!ra && !rb) || ra == rb || !Overlap(a.bounds, b.bounds)) continue;
+                    if ((!ra && !rb) || ra == rb || !Overlap(a.bounds, b.bounds) || Joined(ra, rb) || Joined(rb, ra)) continue;
                     now.Add((a, b));
                     if (touching.Contains((a, b))) continue;
                     if (a.isTrigger || b.isTrigger)
@@ -143,8 +141,8 @@ namespace UnityEngine
                         continue;
                     }
                     Vector2 va = ra ? ra.velocity : Vector2.zero, vb = rb ? rb.velocity : Vector2.zero;
-                    Host.SendAll(a.gameObject, "OnCollisionEnter2D", new Collision2D { gameObject = b.gameObject, collider = b, relativeVelocity = vb - va });
-                    Host.SendAll(b.gameObject, "OnCollisionEnter2D", new Collision2D { gameObject = a.gameObject, collider = a, relativeVelocity = va - vb });
+                    Host.SendAll(a.gameObject, "OnCollisionEnter2D", new Collision2D { gameObject = b.gameObject, relativeVelocity = vb - va });
+                    Host.SendAll(b.gameObject, "OnCollisionEnter2D", new Collision2D { gameObject = a.gameObject, relativeVelocity = va - vb });
                 }
             foreach (var (a, b) in touching.Where(p => !now.Contains(p) && (p.Item1.isTrigger || p.Item2.isTrigger)))
             {
@@ -153,6 +151,9 @@ namespace UnityEngine
             }
             touching = now;
         }
+
+        //Bodies joined by an enabled joint don't collide: a joint's enableCollision is false by default.
+        static bool Joined(Rigidbody2D a, Rigidbody2D b) => a && b && a.GetComponents<Joint2D>().Any(j => j.enabled && j.connectedBody == b);
 
         static bool Overlap(Bounds a, Bounds b) =>
             a.min.x < b.max.x && b.min.x < a.max.x && a.min.y < b.max.y && b.min.y < a.max.y;
