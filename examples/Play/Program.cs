@@ -1,7 +1,7 @@
 // examples/Play: the host's part of the game. It loads the Story scene, builds each scene that the scripts load
 // (Scenes.cs), and hands typed commands to the scene's handlers as the Input System would, one a line:
 //   left, right, stop, jump, release, grab, ungrab, pause, debug  (the player)
-//   skip (the story), up, down, select (the menu), volume N, inverse (the settings)
+//   skip (the story), up, down, select (the menu; while paused, the pause menu's Quit), volume N, inverse (the settings)
 //   gamepad, keyboard (the control scheme), wait N (simulated seconds), quit
 // After each command it runs a frame and prints a status line. Saves go to the folder given, else ./save.
 using System;
@@ -48,7 +48,10 @@ static void Command(string command, float n)
         case "skip": Tap(story ? story.OnSkip : null); break;
         case "up": selector?.OnControl(new CallbackContext(true, new Vector2(0, 1))); break;
         case "down": selector?.OnControl(new CallbackContext(true, new Vector2(0, -1))); break;
-        case "select": Tap(selector ? selector.OnSelect : null); break;
+        case "select":
+            if (Time.timeScale == 0) Object.FindObjectOfType<QuitButton>()?.GetComponent<Button>().onClick.Invoke();
+            else Tap(selector ? selector.OnSelect : null);
+            break;
         case "gamepad":
         case "keyboard":
             Gamepad.current = command == "gamepad" ? new Gamepad() : null;
@@ -58,8 +61,9 @@ static void Command(string command, float n)
         case "volume":
             var volume = Object.FindObjectOfType<SetVolume>();
             if (!volume) break;
-            volume.GetComponent<Slider>().value = n;
-            volume.SetLevel(n);
+            var slider = volume.GetComponent<Slider>();
+            slider.value = n;
+            volume.SetLevel(slider.value);
             break;
         case "inverse":
             var inverse = Object.FindObjectOfType<InverseToggle>();
@@ -88,6 +92,8 @@ static string Status()
     var status = Object.FindObjectOfType<GameStatus>();
     var selector = Object.FindObjectOfType<ButtonSelector>();
     var fps = Object.FindObjectOfType<FPSDisplay>();
+    var story = Object.FindObjectOfType<StoryDialogueManager>();
+    if (story) s += " " + story.DisplayText.text;
     if (launcher)
         s += " position " + (Vector2)launcher.transform.position + " velocity " + launcher.GetComponent<Rigidbody2D>().velocity + " grabbing " + launcher.grabbing
             + " latching " + launcher.latching + " launching " + launcher.launching;
