@@ -202,6 +202,7 @@ public class FlowTests : EngineTest
         Build("Game Select");
         Host.Frame();
         var volume = Object.FindObjectOfType<SetVolume>();
+        Assert.Equal(1f, volume.GetComponent<Slider>().value);
         volume.GetComponent<Slider>().value = .5f;
         volume.SetLevel(.5f);
         Assert.True(volume.mixer.GetFloat("AudioVol", out var decibels));
@@ -280,6 +281,8 @@ public class FlowTests : EngineTest
         Assert.Equal("First.", teller.DisplayText.text);
         Assert.False(door.GetCurrentAnimatorStateInfo(0).IsName("Door_Open"));
         Host.Run(2.5f);
+        Visit(player, -4);
+        Visit(player, 0);
         Visit(player, -4);
         inventory.AddItem(7);
         Visit(player, 0);

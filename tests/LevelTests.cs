@@ -217,7 +217,7 @@ public class LevelTests : EngineTest
         var light = Make("Light").AddComponent<Light>();
         Add<Pulse>(light.gameObject, ("light", light), ("minWaitTime", 0f), ("maxWaitTime", 0f));
         var pulser = Make("Pulser");
-        Add<ScalePulser>(pulser, ("pulserTransform", pulser.transform), ("pulseOutSpeed", 1f));
+        Add<ScalePulser>(pulser, ("pulserTransform", pulser.transform), ("pulseOutSpeed", 1f), ("pulseBackSpeed", 1f));
         Host.Run(.5f);
         Assert.Equal(1.5f, light.intensity, 1);
         Assert.Equal(1.5f, pulser.transform.localScale.x, 1);
@@ -248,7 +248,7 @@ public class LevelTests : EngineTest
         var splash = fountain.AddComponent<AudioSource>();
         Add<ProximityAudio>(fountain, ("distance", 4f), ("maxVolume", .8f), ("audioCurve", linear));
         var wind = Make("Wind").AddComponent<AudioSource>();
-        Add<IncreaseVolumeWithHeight>(wind.gameObject, ("audioSource", wind), ("minHeight", -2f), ("maxHeight", 10f));
+        Add<IncreaseVolumeWithHeight>(wind.gameObject, ("audioSource", wind), ("minHeight", -2f), ("maxHeight", 8f));
         var music = Make("Music").AddComponent<AudioSource>();
         Add<MusicManager>(music.gameObject, ("notes", Enumerable.Range(0, 6).Select(i => Clip("Note " + i)).ToArray()));
         Add<NoteTrigger>(Zone("Note", -4, 0, 3), ("note", "C#"));
@@ -258,6 +258,11 @@ public class LevelTests : EngineTest
         MoveTo(player.transform, -4, 1);
         Assert.True(music.isPlaying);
         Assert.Equal(.3f, wind.volume, 4);
+        var tune = Make("Tune");
+        tune.AddComponent<AudioSource>();
+        tune.AddComponent<MusicManager>();
+        Host.Frame();
+        tune.GetComponent<MusicManager>().playNote("G", 1);
     }
 
     [Fact]
@@ -317,6 +322,7 @@ public class LevelTests : EngineTest
         var camera = Make("Main Camera");
         camera.tag = "MainCamera";
         camera.AddComponent<Camera>();
+        camera.transform.position = new Vector3(0, 0, -10);
         var thing = Make("Thing");
         Box(thing, 1, 1);
         thing.AddComponent<GoToMouseOnDrag>();
@@ -327,6 +333,7 @@ public class LevelTests : EngineTest
         Host.SetMouse(new Vector3(1152, 540, 0), true);
         Host.Frame();
         Assert.Equal(1.7778f, thing.transform.position.x, 3);
+        Assert.Equal(0f, thing.transform.position.z);
         Assert.Equal(1f, text.color.r);
         Host.Run(1f);
         Assert.Equal(0f, text.color.r);

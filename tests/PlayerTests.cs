@@ -38,9 +38,9 @@ public class PlayerTests : EngineTest
         Host.Frame();
     }
 
-    void GrabAtTheWall()
+    void GrabAtTheWall(float y = 0)
     {
-        player.transform.position = new Vector3(1.5f, 0, 0);
+        player.transform.position = new Vector3(1.5f, y, 0);
         Host.Frame();
         player.OnGrab(Press(1f));
         Host.Frame();
@@ -139,10 +139,11 @@ public class PlayerTests : EngineTest
         Assert.False(handJoint.useMotor);
     }
 
-    [Fact]
-    public void BothHandsGrabTheWallThenLatchAndUngrabLetsGo()
+    //At y 3 no block is below the player, so it has no parent.
+    [Theory, InlineData(0f), InlineData(3f)]
+    public void BothHandsGrabTheWallThenLatchAndUngrabLetsGo(float y)
     {
-        GrabAtTheWall();
+        GrabAtTheWall(y);
         foreach (var arm in new[] { RightArm, LeftArm })
         {
             Assert.True(arm.grabbing && arm.grabJoint.enabled);

@@ -163,6 +163,11 @@ namespace UnityEngine
             foreach (var c in routines.Where(c => c.routine == routine)) c.done = true;
         }
 
+        internal static void StopCoroutines(MonoBehaviour owner)
+        {
+            foreach (var c in routines.Where(c => c.owner == owner)) c.done = true;
+        }
+
         internal static void StopInactive()
         {
             foreach (var c in routines.Where(c => !c.owner || !c.owner.gameObject.activeInHierarchy)) c.done = true;
@@ -266,7 +271,7 @@ namespace UnityEngine
         static Store Prefs => store ??= File.Exists(FilePath) ? JsonSerializer.Deserialize<Store>(File.ReadAllText(FilePath)) : new Store(new(), new());
 
         public static int GetInt(string key) => Prefs.Ints.GetValueOrDefault(key);
-        public static float GetFloat(string key) => Prefs.Floats.GetValueOrDefault(key);
+        public static float GetFloat(string key, float defaultValue = 0f) => Prefs.Floats.GetValueOrDefault(key, defaultValue);
         public static void SetInt(string key, int value) => Prefs.Ints[key] = value;
         public static void SetFloat(string key, float value) => Prefs.Floats[key] = value;
         public static void Save() => File.WriteAllText(FilePath, JsonSerializer.Serialize(Prefs));

@@ -150,6 +150,7 @@ namespace UnityEngine
         internal bool awoken, started;
         public Coroutine StartCoroutine(IEnumerator routine) => Host.StartCoroutine(this, routine);
         public void StopCoroutine(IEnumerator routine) => Host.StopCoroutine(routine);
+        public void StopAllCoroutines() => Host.StopCoroutines(this);
     }
 
     public class YieldInstruction { }

@@ -18,6 +18,6 @@ public class GoToMouseOnDrag : MonoBehaviour
 
     private void OnMouseDrag()
     {
-        transform.position = Camera.main.ScreenToWorldPoint(Input.mousePosition);
+        transform.position = Camera.main.ScreenToWorldPoint(Input.mousePosition + new Vector3(0, 0, transform.position.z - Camera.main.transform.position.z));
     }
 }

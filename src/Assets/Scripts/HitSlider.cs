@@ -57,6 +57,7 @@ public class HitSlider : MonoBehaviour
             }
             else
             {
+                StopAllCoroutines();
                 Jump();
             }
             

@@ -23,6 +23,6 @@ public class IncreaseVolumeWithHeight : MonoBehaviour
     // Update is called once per frame
     void Update()
     {
-        audioSource.volume = (player.transform.position.y-minHeight) / maxHeight;
+        audioSource.volume = (player.transform.position.y-minHeight) / (maxHeight-minHeight);
     }
 }

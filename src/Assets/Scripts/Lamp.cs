@@ -35,7 +35,7 @@ public class Lamp : MonoBehaviour
         {
             float timePassed = 0;
             yield return new WaitForSeconds(Random.Range(10, 30));
-            while (timePassed < pulseCurve.length)
+            while (timePassed < pulseCurve.keys[pulseCurve.length - 1].time)
             {
                 pulseValue = pulseCurve.Evaluate(timePassed);
                 if (!flickering)
@@ -61,13 +61,13 @@ public class Lamp : MonoBehaviour
                 
                 flickering = true;
                 int rand = Random.Range(0, lights.Length);
-                lights[0].intensity = Random.Range(0, pulseValue);
+                lights[rand].intensity = Random.Range(0, pulseValue);
                 audioSource.mute = true;
                 sr.sprite = lamps[1];
                 
                 yield return new WaitForSeconds(0.05f);
                 sr.sprite = lamps[0];
-                lights[0].intensity = pulseValue;
+                lights[rand].intensity = pulseValue;
                 audioSource.mute = false;
                 yield return new WaitForSeconds(0.05f);
                 

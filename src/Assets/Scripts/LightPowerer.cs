@@ -38,6 +38,7 @@ public class LightPowerer : MonoBehaviour
 
     private void OnTriggerEnter2D(Collider2D collision)
     {
+        StopAllCoroutines();
         StartCoroutine(StartAudio());
         sr.sprite = switches[1];
         LightCoroutine = PowerLights();
@@ -67,6 +68,8 @@ public class LightPowerer : MonoBehaviour
         aS.Stop();
         aS.volume = 1;
         aS.pitch = 1;
+        aSLooped.volume = 1;
+        aSLooped.pitch = 1;
         aS.PlayOneShot(switchClip);
         yield return new WaitForSeconds(1f);
         aSLooped.PlayOneShot(buzzClip);

@@ -8,6 +8,7 @@ public class LockedDoorKey : MonoBehaviour
 
     private void OnTriggerEnter2D(Collider2D collision)
     {
+        StopAllCoroutines();
         door.setLock(false);
         
     }

@@ -5,7 +5,7 @@ using UnityEngine;
 public class MusicManager : MonoBehaviour
 {
     [SerializeField]
-    AudioClip[] notes = new AudioClip[5];
+    AudioClip[] notes = new AudioClip[6];
     struct Note
     {
         public AudioClip noteClip;

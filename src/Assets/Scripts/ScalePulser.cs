@@ -31,7 +31,7 @@ public class ScalePulser : MonoBehaviour
         }
         while (pulserTransform.localScale.x > minScale)
         {
-            pulserTransform.localScale -= new Vector3(pulseOutSpeed, pulseOutSpeed, pulseOutSpeed) * Time.deltaTime;
+            pulserTransform.localScale -= new Vector3(pulseBackSpeed, pulseBackSpeed, pulseBackSpeed) * Time.deltaTime;
             yield return new WaitForEndOfFrame();
         }
 

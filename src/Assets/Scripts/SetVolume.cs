@@ -11,7 +11,7 @@ public class SetVolume : MonoBehaviour
     private void Awake()
     {
         volumeSlider = GetComponent<Slider>();
-        volumeSlider.value = PlayerPrefs.GetFloat("volume");
+        volumeSlider.value = PlayerPrefs.GetFloat("volume", 1f);
     }
 
     public void SetLevel(float sliderValue)
@@ -22,7 +22,7 @@ public class SetVolume : MonoBehaviour
     }
     public void SetSlider()
     {
-        volumeSlider.value = PlayerPrefs.GetFloat("volume");
+        volumeSlider.value = PlayerPrefs.GetFloat("volume", 1f);
         Debug.Log("volume is " + PlayerPrefs.GetFloat("volume"));
     }
 }

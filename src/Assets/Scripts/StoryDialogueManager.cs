@@ -41,6 +41,7 @@ public class StoryDialogueManager : MonoBehaviour
 
     public void Skip()
     {
+        StopAllCoroutines();
         StartCoroutine(EndStoryDialogue());
     }
 
@@ -48,6 +49,7 @@ public class StoryDialogueManager : MonoBehaviour
     {
         if (value.started)
         {
+            StopAllCoroutines();
             StartCoroutine(EndStoryDialogue());
         }
     }

@@ -312,7 +312,10 @@ public class Launcher : MonoBehaviour
             {
                 if (!hand.collidingWithWall || !hand1.collidingWithWall)
                 {
-                    rb.AddTorque(torqueMultipler * Time.deltaTime);
+                    if (rb.angularVelocity < 360f)
+                    {
+                        rb.AddTorque(torqueMultipler * Time.deltaTime);
+                    }
                 }
             }
             if(grabbing && !latching)
@@ -538,9 +541,9 @@ public class Launcher : MonoBehaviour
         tryingGrab = false;
         yield return new WaitForSeconds(.5f);
         tryingLatch = false;
-        latching = true;
         if (hand.grabbing && hand1.grabbing)
         {
+            latching = true;
             hand.grabFixedJoint.connectedBody = hand.grabJoint.connectedBody;
             hand.grabFixedJoint.connectedAnchor = hand.grabJoint.connectedAnchor;
             hand1.grabFixedJoint.connectedBody = hand1.grabJoint.connectedBody;
@@ -550,7 +553,7 @@ public class Launcher : MonoBehaviour
             hand1.grabFixedJoint.enabled = true;
 
             //If the player is latching to a dynamic object, we want our new set of joints to all be dynamic that weren't already.
-            Rigidbody2D p = transform.parent.GetComponent<Rigidbody2D>();
+            Rigidbody2D p = transform.parent ? transform.parent.GetComponent<Rigidbody2D>() : null;
             if (p)
             {
                 if(p.bodyType == RigidbodyType2D.Static)

@@ -32,7 +32,7 @@ public class Carrier : MonoBehaviour
         if (cInted)
         {
             gameObject.SetActive(false);
-            gameObject.GetComponentInChildren<DialogueManager>().Post();
+            gameObject.GetComponentInChildren<DialogueManager>(true).Post();
         }
         else
         {

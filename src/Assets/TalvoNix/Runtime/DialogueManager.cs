@@ -65,6 +65,7 @@ public class DialogueManager : MonoBehaviour
         else
         {
             float playerY = transform.position.y;
+            DisplayText.text = "";
             TextCanvas.SetActive(false);
             Post();
             

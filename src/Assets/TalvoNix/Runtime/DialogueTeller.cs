@@ -34,20 +34,23 @@ public class DialogueTeller : MonoBehaviour
 
             if (iM.ContainsItem(desiredItemID) && lookingForItem)
             {
+                triggered = true;
                 StartCoroutine(ItemDialogue());
             }
             else
             {
                 StartDialogue();
             }
-            triggered = true;
         }
     }
 
     public void StartDialogue()
     {
         if(index < sentences.Length)
+        {
+            triggered = true;
             StartCoroutine(Type(index));
+        }
     }
     
     IEnumerator ItemDialogue()
@@ -59,6 +62,7 @@ public class DialogueTeller : MonoBehaviour
             DisplayText.text += letter;
             yield return new WaitForSeconds(typeSpeed);
         }
+        index--; //NextSentence steps past the item line, not past a sentence.
         StartCoroutine(AutoContinue());
         FindObjectOfType<Door>().OpenDoor();
         lookingForItem = false;
