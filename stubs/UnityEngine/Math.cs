@@ -113,6 +113,7 @@ namespace UnityEngine
         public Keyframe[] keys;
         public AnimationCurve(params Keyframe[] keys) { this.keys = keys.OrderBy(k => k.time).ToArray(); }
         public int length => keys.Length;
+        public Keyframe this[int index] => keys[index];
 
         public float Evaluate(float time)
         {

@@ -35,7 +35,7 @@ public class Lamp : MonoBehaviour
         {
             float timePassed = 0;
             yield return new WaitForSeconds(Random.Range(10, 30));
-            while (timePassed < pulseCurve.keys[pulseCurve.length - 1].time)
+            while (timePassed < pulseCurve[pulseCurve.length - 1].time)
             {
                 pulseValue = pulseCurve.Evaluate(timePassed);
                 if (!flickering)

@@ -23,6 +23,6 @@ public class SetVolume : MonoBehaviour
     public void SetSlider()
     {
         volumeSlider.value = PlayerPrefs.GetFloat("volume", 1f);
-        Debug.Log("volume is " + PlayerPrefs.GetFloat("volume"));
+        Debug.Log("volume is " + PlayerPrefs.GetFloat("volume", 1f));
     }
 }

@@ -49,8 +49,7 @@ public class StoryDialogueManager : MonoBehaviour
     {
         if (value.started)
         {
-            StopAllCoroutines();
-            StartCoroutine(EndStoryDialogue());
+            Skip();
         }
     }
 
