@@ -64,7 +64,6 @@ public class DialogueManager : MonoBehaviour
         }
         else
         {
-            float playerY = transform.position.y;
             DisplayText.text = "";
             TextCanvas.SetActive(false);
             Post();

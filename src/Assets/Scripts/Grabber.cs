@@ -72,10 +72,6 @@ public class Grabber : MonoBehaviour
             if (rb.velocity.magnitude > 10)
             {
                 Debug.Log("Emmisioning");
-                var rotation = rubbleParticleSystem.transform.rotation.eulerAngles;
-                float angle = Mathf.Atan2(rb.velocity.y, rb.velocity.x);
-                Vector3 rotationAngle = new Vector3(-90, angle, 0);
-
                 var emission = rubbleParticleSystem.emission;
                 emission.rateOverTime = rb.velocity.magnitude;
 
@@ -174,8 +170,7 @@ public class Grabber : MonoBehaviour
     {
         int layerMask = 1 << 10;
         Debug.DrawRay(hand.transform.position, (grabRadius) * (grabTarget.transform.position - hand.transform.position), Color.cyan, Time.deltaTime);
-        RaycastHit2D hit = Physics2D.CircleCast(hand.transform.position, grabRadius, grabTarget.transform.position - hand.transform.position, 0, layerMask);
-        return hit;
+        return Physics2D.CircleCast(hand.transform.position, grabRadius, grabTarget.transform.position - hand.transform.position, 0, layerMask);
     }
 
     public void Jump()
@@ -241,8 +236,6 @@ public class Grabber : MonoBehaviour
         grabFixedJoint.enabled = false;
         grabFixedJoint.connectedBody = null;
         grabFixedJoint.connectedAnchor = new Vector2(0, 0);
-        grabbing = false;
-
         grabbing = false;
     }
 

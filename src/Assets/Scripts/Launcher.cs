@@ -461,7 +461,7 @@ public class Launcher : MonoBehaviour
             transform.parent = null;
             currentBlock = null;
         }
-        facingBlock = (bool)hit;
+        facingBlock = hit;
     }
 
     void CheckPlayerIsInCamera()
@@ -488,9 +488,7 @@ public class Launcher : MonoBehaviour
     //Calculates a small cast below the player. If it hits something, set the player's angle to the natural angle.
     void CheckGround()
     {
-        RaycastHit2D hit;
-        hit = FlipCast();
-        onGround = (bool)hit;
+        onGround = FlipCast();
         if (onGround && !launching && !facingBlock && !grabbing)
         {
             Debug.Log("Flipping");
@@ -626,9 +624,9 @@ public class Launcher : MonoBehaviour
     {
         StopCoroutine(latchCoroutine);
         tryingLatch = false;
-        rb.constraints = rb.constraints = RigidbodyConstraints2D.None;
-        hand.rb.constraints = rb.constraints = RigidbodyConstraints2D.None;
-        hand1.rb.constraints = rb.constraints = RigidbodyConstraints2D.None;
+        rb.constraints = RigidbodyConstraints2D.None;
+        hand.rb.constraints = RigidbodyConstraints2D.None;
+        hand1.rb.constraints = RigidbodyConstraints2D.None;
         rb.bodyType = RigidbodyType2D.Dynamic;
         hand.rb.bodyType = RigidbodyType2D.Dynamic;
         hand1.rb.bodyType = RigidbodyType2D.Dynamic;
