@@ -763,12 +763,12 @@ public class Launcher : MonoBehaviour
 
     public void Jump(float power, float direction)
     {
-        float flippedDamage = 0.5f;
+        float fallHeight = 0.5f;
         gameStatus.AddJump();
         Debug.Log("(launch) Launching with a power value of " + power + ", and a direction of " + direction + "");
 
         endHeight = transform.position.y;
-        if(endHeight < startHeight - flippedDamage)
+        if(endHeight < startHeight - fallHeight)
         {
             gameStatus.AddFall();
             Debug.Log("(stats) Last jump was a fall");
@@ -791,8 +791,8 @@ public class Launcher : MonoBehaviour
 
     void BreakGrab()
     {
-        float brakingDistance = 2f;
-        if (grabbing && !startingLaunch && Vector2.Distance(transform.position, realHand.transform.position) > brakingDistance)
+        float breakingDistance = 2f;
+        if (grabbing && !startingLaunch && Vector2.Distance(transform.position, realHand.transform.position) > breakingDistance)
         {
             Ungrab(hand);
             Debug.Log("hand is to far and will break. Distance = " + Vector2.Distance(transform.position, realHand.transform.position));
