@@ -9,7 +9,7 @@ using Xunit;
 using static Scenes;
 using Object = UnityEngine.Object;
 
-//Jobs 8 to 15: saving, the menus, dialogue, items and the ending, in the scenes as examples/Play builds them
+//Saving, the menus, dialogue, items and the ending, in the scenes as examples/Play builds them
 //or on GameObjects as a scene holds them.
 public class FlowTests : EngineTest
 {

@@ -8,7 +8,7 @@ using Xunit;
 using static Scenes;
 using Object = UnityEngine.Object;
 
-//Jobs 16 to 21: the level's objects, each on GameObjects as a scene holds it, run by the stand-in's frames and
+//The level's objects, each on GameObjects as a scene holds it, run by the stand-in's frames and
 //physics messages; those that find the player run in the Game scene as examples/Play builds it.
 public class LevelTests : EngineTest
 {

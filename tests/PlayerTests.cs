@@ -6,7 +6,7 @@ using Xunit;
 using static Scenes;
 using Object = UnityEngine.Object;
 
-//Jobs 1 to 7: the player, in the Game scene as examples/Play builds it, driven through Launcher's input handlers.
+//The player, in the Game scene as examples/Play builds it, driven through Launcher's input handlers.
 public class PlayerTests : EngineTest
 {
     readonly Launcher player;
